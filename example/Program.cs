@@ -25,10 +25,32 @@ public static class Program
         new GameObject("LevelManager").AddComponent<LevelManager>().Objectives = 1;
         Transform robo = Player("Robo", true);
         Transform car = Player("Car", false);
+        AddEnemy(robo, car);
 
+        GameObject terrorist = Make("Terrorist");
+        terrorist.transform.position = new Vector3(100, 0, 0);
+        GameObject soldier = Make("soldier", terrorist);
+        soldier.AddComponent<Animator>();
+        soldier.AddComponent<ParticleSystem>();
+        TerroristAttack terroristAttack = terrorist.AddComponent<TerroristAttack>();
+        terroristAttack.Robo = robo;
+        terroristAttack.Car = car;
+        terrorist.AddComponent<BoxCollider>();
+
+        MainMenu menu = new GameObject("MainMenu").AddComponent<MainMenu>();
+        menu.ExitDialog = Make("ExitDialog", shown: false);
+        menu.RateUs = Make("RateUs", shown: false);
+        menu.messageArray = new[] { "Your robot is waiting!", "The enemy is back!" };
+        // Unity starts every script before any input.
+        Engine.Frame();
+    }
+
+    public static void AddEnemy(Transform robo, Transform car, float z = 0)
+    {
         GameObject enemyBase = new GameObject("EnemyBase");
         enemyBase.AddComponent<bl_MiniMapItem>();
         GameObject enemy = Make("Enemy", enemyBase);
+        enemy.transform.position = new Vector3(0, 0, z);
         GameObject bars = Make("enemyhealth", enemy);
         Make("bar", bars);
         Make("bar", bars);
@@ -53,23 +75,6 @@ public static class Program
         enemy.AddComponent<AudioSource>();
         enemy.AddComponent<Rigidbody>();
         enemy.AddComponent<BoxCollider>();
-
-        GameObject terrorist = Make("Terrorist");
-        terrorist.transform.position = new Vector3(100, 0, 0);
-        GameObject soldier = Make("soldier", terrorist);
-        soldier.AddComponent<Animator>();
-        soldier.AddComponent<ParticleSystem>();
-        TerroristAttack terroristAttack = terrorist.AddComponent<TerroristAttack>();
-        terroristAttack.Robo = robo;
-        terroristAttack.Car = car;
-        terrorist.AddComponent<BoxCollider>();
-
-        MainMenu menu = new GameObject("MainMenu").AddComponent<MainMenu>();
-        menu.ExitDialog = Make("ExitDialog", shown: false);
-        menu.RateUs = Make("RateUs", shown: false);
-        menu.messageArray = new[] { "Your robot is waiting!", "The enemy is back!" };
-        // Unity starts every script before any input.
-        Engine.Frame();
     }
 
     static GameObject Make(string name, GameObject parent = null, bool shown = true)

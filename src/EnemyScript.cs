@@ -40,9 +40,9 @@ public class EnemyScript : MonoBehaviour {
     public float shootableDistance = 80f;
 
     /// <summary>
-    /// Static, so one flag is shared by every enemy, and each Start resets it to false.
+    /// This enemy's own flag; Start resets it to false.
     /// </summary>
-    public static bool attack = false;
+    public bool attack = false;
 
     // Use this for initialization
     void Start()
@@ -55,7 +55,7 @@ public class EnemyScript : MonoBehaviour {
         MyAnim = robot.gameObject.GetComponent<Animation>();
         // This is compared against squared distance below, so 1000 means about 31.6 units.
         shootableDistance = 1000;
-        EnemyScript.attack = false;
+        attack = false;
         nav = GetComponent<NavMeshAgent>();
         nav.speed = 6.0f;
         if (!MyAnim.IsPlaying("idle_2"))
@@ -88,7 +88,7 @@ public class EnemyScript : MonoBehaviour {
                 // The Slerp factor is clamped at 1. At 60 fps it is about 0.33, so a few frames
                 // close most of the turn.
                 transform.rotation = Quaternion.Slerp(transform.rotation, rotation, Time.deltaTime * 20f);
-                if (EnemyScript.attack)
+                if (attack)
                 {
                    
                     // Alternates firing for shootDuringTime with resting for shootRestTime. With
@@ -120,7 +120,7 @@ public class EnemyScript : MonoBehaviour {
                 // maxRange is a squared distance, like shootableDistance.
                 if (playerPos.sqrMagnitude < maxRange) {
                     isInRange = true;
-                if (!EnemyScript.attack)
+                if (!attack)
                 {
                     nav.Resume();
                     nav.SetDestination(playermain.position);
@@ -136,10 +136,10 @@ public class EnemyScript : MonoBehaviour {
                 }
 
                     if (playerPos.sqrMagnitude < shootableDistance) {
-                        EnemyScript.attack = true;
+                        attack = true;
                         
                     } else {
-                        EnemyScript.attack = false;
+                        attack = false;
                         if (!MyAnim.IsPlaying("walk")) {
                             MyAnim.Play("walk");
                         }

@@ -56,8 +56,8 @@ public class TerroristAttack : MonoBehaviour
                 else
                 {
                     terroristAnim.SetBool("shootStart", false);
+                    shootParticle.Stop();
                 }
-                shootParticle.Stop();
             }
         }
     }

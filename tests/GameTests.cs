@@ -5,7 +5,7 @@ using Xunit;
 // The engine stand-in's state is static.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test plays the scene that the host builds, through the host's own commands.
+// Each test plays the host's scene.
 public class GameTests
 {
     public GameTests()
@@ -98,6 +98,7 @@ public class GameTests
     public void EnemyStopsTurnsAndFiresBursts()
     {
         GameObject enemy = GameObject.Find("Enemy");
+        Program.AddEnemy(Program.Enemy.player, Program.Enemy.carplayer, -60);
         Play("robot 0 -20", "run 60");
         Assert.Single(Bullets());
         Assert.True(enemy.GetComponent<NavMeshAgent>().isStopped);
