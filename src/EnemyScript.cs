@@ -48,11 +48,11 @@ public class EnemyScript : MonoBehaviour {
     void Start()
     {
         myTransform = transform;
-        enemyhealtsprite[0] = transform.FindChild("enemyhealth").transform.GetChild(0);
-        enemyhealtsprite[1] = transform.FindChild("enemyhealth").transform.GetChild(1);
+        enemyhealtsprite[0] = transform.FindChild("enemyhealth").GetChild(0);
+        enemyhealtsprite[1] = transform.FindChild("enemyhealth").GetChild(1);
         myaudio = GetComponent<AudioSource>();
-        BulletPos = transform.FindChild("Turret").FindChild("bulletPos").transform;
-        MyAnim = robot.gameObject.GetComponent<Animation>();
+        BulletPos = transform.FindChild("Turret").FindChild("bulletPos");
+        MyAnim = robot.GetComponent<Animation>();
         // This is compared against squared distance below, so 1000 means about 31.6 units.
         shootableDistance = 1000;
         attack = false;
@@ -81,7 +81,7 @@ public class EnemyScript : MonoBehaviour {
             }
             if (isInRange)
             {
-                Vector3 relativePos = playermain.transform.position - transform.position;
+                Vector3 relativePos = playermain.position - transform.position;
                 // Dropping the height keeps the robot turning only about its vertical axis.
                 relativePos = new Vector3(relativePos.x, 0, relativePos.z);
                 Quaternion rotation = Quaternion.LookRotation(relativePos, transform.up);
@@ -115,7 +115,7 @@ public class EnemyScript : MonoBehaviour {
                 }
             }
 
-                playerPos = playermain.gameObject.transform.position - transform.position;
+                playerPos = playermain.position - transform.position;
                 playerPoint = playerPos.magnitude;
                 // maxRange is a squared distance, like shootableDistance.
                 if (playerPos.sqrMagnitude < maxRange) {
@@ -185,7 +185,7 @@ public class EnemyScript : MonoBehaviour {
         GpBg.SetActive(true);
         Ambiance.SetActive(true);
         War.SetActive(false);
-        enemyhealtsprite[0].transform.parent.gameObject.SetActive(false);
+        enemyhealtsprite[0].parent.gameObject.SetActive(false);
         transform.parent.GetComponent<bl_MiniMapItem>().DestroyItem(true);
         if (!MyAnim.IsPlaying("die_knees"))
         {

@@ -30,7 +30,7 @@ public class TerroristAttack : MonoBehaviour
             yield return new WaitForSeconds(0.5f);
             if (Robo.gameObject.activeSelf)
             {
-                if (Vector3.Distance(Robo.transform.position, transform.position) < limit)
+                if (Vector3.Distance(Robo.position, transform.position) < limit)
                 {
                     Robo.GetComponent<PlayerHealthManager>().OnDamageBullet();
                     terroristAnim.SetBool("shootStart", true);
@@ -47,7 +47,7 @@ public class TerroristAttack : MonoBehaviour
             // animation and facing.
             if (Car.gameObject.activeSelf)
             {
-                if (Vector3.Distance(Car.transform.position, transform.position) < limit)
+                if (Vector3.Distance(Car.position, transform.position) < limit)
                 {
                     terroristAnim.SetBool("shootStart", true);
                     Car.GetComponent<PlayerHealthManager>().OnDamageBullet();

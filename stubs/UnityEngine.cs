@@ -123,7 +123,6 @@ public class GameObject : Object
     }
 
     public bool activeSelf => active;
-    public GameObject gameObject => this;
 
     public static GameObject Find(string name) => Engine.Objects.Find(g => g.name == name);
 
