@@ -109,8 +109,8 @@ public class EnemyScript : MonoBehaviour {
                         }
                         // Aims 2 units above the target's pivot, scattered by a random point
                         // inside a sphere of radius rndRange.
-                        Quaternion rotation2 = Quaternion.LookRotation(playermain.position + new Vector3(0, 2, 0) - BulletPos.position + Random.insideUnitSphere * rndRange);
-                        Instantiate(bullet, BulletPos.position, rotation2);
+                        Quaternion aimRotation = Quaternion.LookRotation(playermain.position + new Vector3(0, 2, 0) - BulletPos.position + Random.insideUnitSphere * rndRange);
+                        Instantiate(bullet, BulletPos.position, aimRotation);
                     }
                 }
             }
